@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.IO;
 
 public class FI_InterstitialInfoDownloader : MonoBehaviour
 {
@@ -37,21 +36,14 @@ public class FI_InterstitialInfoDownloader : MonoBehaviour
 	}
 	public IEnumerator DownloadInterstitialLinksCo(string recPackageName)
 	{
-		string downloadPath = Application.persistentDataPath + "/Inventory/" + recPackageName + "/InterstitialLink.txt";
-		if(IsInsideInventory(downloadPath))
+		string downloadPath = "http://www.adnetwork.example/Adia/Inventory/" + recPackageName + "/InterstitialLink.txt";
+		WWW www = new WWW(downloadPath);
+		float startTime = Time.time;
+		yield return www;
+		if(Time.time - startTime < 59)
 		{
-			WWW www = new WWW(downloadPath);
-			yield return www;
-			if(string.IsNullOrEmpty(www.error))
-			{
-				FI_InterstitialAd.InterstitialLinksDownloadSuccess(www.text,recPackageName);
-			}
+			FI_InterstitialAd.InterstitialLinksDownloadSuccess(www.text, recPackageName);
 		}
 		Destroy(gameObject);
-	}
-	private static bool IsInsideInventory(string path)
-	{
-		string root = Path.GetFullPath(Application.persistentDataPath + "/Inventory/");
-		return Path.GetFullPath(path).StartsWith(root, System.StringComparison.Ordinal);
 	}
 }

@@ -93,6 +93,9 @@ public class RaceCarScript : MonoBehaviour {
 		//First the color
 
 		carBody.material.mainTexture = bodyColors[carColor_];
+		foreach (Renderer tire in tires) {
+			tire.material.mainTexture = tireTextures[carTire_];
+		}
 
 		//Just the speed level
 		maxSpeed += maxSpeed*speedLevel_*0.13f;
@@ -103,6 +106,7 @@ public class RaceCarScript : MonoBehaviour {
 	// Update is called once per frame
 	public void Update () {
 		speed = rigidbody.velocity.magnitude;
+		carSpeed = speed;
 		//Set drag to control overspeed
 		rigidbody.drag = dragMulti*0.05f;
 
@@ -214,8 +218,6 @@ public class RaceCarScript : MonoBehaviour {
 			BackRightWheel.motorTorque = (float) EngineTorque/GearRatio[CurrentGear] * VERTI;
 		}
 
-		// carSpeed is static and is only read in this class, never written, so it stays at its
-		// default of 0.
 		if (carSpeed < lowSpeed) {
 			FrontLeftWheel.steerAngle = FrontRightWheel.steerAngle = lowSpeedSteer * HORI * handling;
 		} else if(carSpeed < medSpeed) {

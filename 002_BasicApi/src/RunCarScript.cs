@@ -96,6 +96,9 @@ public class RunCarScript : MonoBehaviour {
 		//First the color
 		
 		carBody.material.mainTexture = bodyColors[carColor_];
+		foreach (Renderer tire in tires) {
+			tire.material.mainTexture = tireTextures[carTire_];
+		}
 
 		//Just the speed level
 		maxSpeed += maxSpeed*speedLevel_*0.13f;
