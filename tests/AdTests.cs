@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using static Play;
+
+public class AdTests
+{
+	static string Banner() { return Get<GUITexture>("Adia_BannerDisplayer").texture.name; }
+
+	static string WithAdHost(string address, Func<string> run)
+	{
+		string hosts = Environment.GetEnvironmentVariable("WWW_HOSTS");
+		Environment.SetEnvironmentVariable("WWW_HOSTS", "www.adnetwork.example=" + address);
+		try { return run(); }
+		finally { Environment.SetEnvironmentVariable("WWW_HOSTS", hosts); }
+	}
+
+	[Fact]
+	public void BannerShowsItsThreeImagesThenTheNextAdAndOpensItsLink()
+	{
+		string output = Run("wait 1");
+		Assert.Contains("GET /Adia/Publishers/com.examplestudio.speedstreettokyo/ServerInstructions.txt 200", output);
+		Assert.Contains("GET /Adia/Inventory/com.adgame.truckhaul/BannerLink.txt 200", output);
+		Assert.True(FI_BannerAd.IsLoaded());
+		FI_BannerAd.ShowAd("BOTTOM_CENTER");
+		Then("wait 0.1");
+		string first = Banner();
+		Assert.EndsWith("/En/Banners/1.jpg", first);
+		string package = first.Split('/')[5];
+		Assert.Equal(new Rect(213.5f, 0, 427, 427 / 6f), Get<GUITexture>("Adia_BannerDisplayer").pixelInset);
+		Then("wait 6.7");
+		Assert.EndsWith(package + "/En/Banners/2.jpg", Banner());
+		Then("wait 6.7");
+		Assert.EndsWith(package + "/En/Banners/3.jpg", Banner());
+		output = Then("click Adia_BannerDisplayer");
+		Assert.Contains("GET /Adia/Count/" + package + "/banner-click", output);
+		Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=" + package, output);
+		Then("wait 8");
+		Assert.EndsWith("/En/Banners/1.jpg", Banner());
+		Assert.DoesNotContain(package, Banner());
+	}
+
+	[Fact]
+	public void BrokenInstructionsAreReportedAndTheMenuGoesOn()
+	{
+		string root = Path.Combine(Path.GetTempPath(), "broken-ad-server");
+		string publisher = Path.Combine(root, "Adia/Publishers/com.examplestudio.speedstreettokyo");
+		Directory.CreateDirectory(publisher);
+		File.WriteAllText(Path.Combine(publisher, "ServerInstructions.txt"), "1#two#");
+		string output = WithAdHost("127.0.0.1:" + AdNetwork.AdServer.Start(root), () => Run("wait 0.5\nclick CarRight\nclick BuyCar"));
+		Assert.Contains("FormatException", output);
+		Assert.Equal("1000", Text("CashText"));
+	}
+
+	[Fact]
+	public void InterstitialShowsClosesOnItsCrossAndOpensItsLink()
+	{
+		Run("wait 1");
+		Assert.True(FI_InterstitialAd.IsLoaded());
+		FI_InterstitialAd.ShowAd();
+		Then("wait 1");
+		string image = Get<GUITexture>("AdiainterstitialDisplayer").texture.name;
+		Assert.EndsWith("/En/Interstitials/1.jpg", image);
+		string package = image.Split('/')[5];
+		string output = Then("click AdiainterstitialDisplayer");
+		Assert.Contains("GET /Adia/Count/" + package + "/interstitial-click", output);
+		Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=" + package, output);
+		Rect cross = Get<GUITexture>("Cross").pixelInset;
+		Then("touch " + (cross.x + cross.width / 2) + " " + (cross.y + cross.height / 2) + "\nuntouch");
+		Assert.Null(Obj("AdiainterstitialDisplayer"));
+		Assert.Null(Obj("Cross"));
+	}
+
+	[Fact]
+	public void OfferTilesShowTheOffersAndOpenTheStore()
+	{
+		Run("wait 1");
+		Assert.Equal("Drift Kings", Text("Offer0Title"));
+		Assert.Equal("Moto Rush", Text("Offer1Title"));
+		Assert.True(Get<Renderer>("Offer1").enabled);
+		Assert.EndsWith("/Adia/Offers/com.offer.motorush.jpg", Texture("Offer1"));
+		Assert.DoesNotContain("OpenURL", Then("click Offer0\nwait 0.9"));
+		Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.offer.driftkings", Then("wait 0.2"));
+		Assert.Equal("com.offer.driftkings", PlayerPrefs.GetString("FIO"));
+		Assert.Equal(0.4f, PlayerPrefs.GetFloat("FIO_v"));
+	}
+
+	[Fact]
+	public void OfferTilesAreRemovedWhenTheOffersCannotBeHad()
+	{
+		WithAdHost("127.0.0.1:1", () => Run("wait 0.5"));
+		Assert.Null(Obj("Offer0"));
+		Assert.Null(Obj("Offer1"));
+	}
+}
