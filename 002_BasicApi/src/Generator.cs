@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -121,6 +122,12 @@ public class Generator : MonoBehaviour {
 		robber = cars[i, j] = Spawn(Random.Range(0, npcPrefabs.Length), "robber");
 		robber.SetIdentity(i, j);
 		Place(robber, rowZ[i], i);
-		robber.SetRobber();
+		StartCoroutine(Flee(robber));
+	}
+
+	// The robber flees once its own Start has run.
+	IEnumerator Flee(NPC car) {
+		yield return null;
+		car.SetRobber();
 	}
 }

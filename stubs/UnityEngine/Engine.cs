@@ -19,7 +19,8 @@ namespace UnityEngine
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 
-		class Routine { public MonoBehaviour owner; public IEnumerator body; public float until; }
+		class Routine { public MonoBehaviour owner; public IEnumerator body; public float until; public int frame; }
+		static int frameCount;
 
 		// Forgets every object, routine, saved preference and input.
 		public static void Reset()
@@ -42,6 +43,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = Time.timeScale / 30f;
 			Time.time += Time.deltaTime;
+			frameCount++;
 			var all = Behaviours(b => true);
 			foreach (var b in all.Where(b => !b.awoken))
 			{
@@ -56,7 +58,7 @@ namespace UnityEngine
 			foreach (var b in Behaviours(b => b.started && b.enabled)) if (Alive(b)) Send(b, "Update", null);
 			foreach (var r in routines.ToList())
 				if (!Alive(r.owner)) routines.Remove(r);
-				else if (r.until <= Time.time) Step(r);
+				else if (r.until <= Time.time && r.frame < frameCount) Step(r);
 			foreach (var body in Objects.SelectMany(o => o.components.OfType<Rigidbody>()).Where(r => !r.isKinematic))
 				body.transform.position += body.velocity * Time.deltaTime;
 			foreach (var b in Behaviours(b => b.started && b.enabled)) if (Alive(b)) Send(b, "LateUpdate", null);
@@ -162,6 +164,7 @@ namespace UnityEngine
 				return;
 			}
 			r.until = r.body.Current is WaitForSeconds w ? Time.time + w.seconds : Time.time;
+			r.frame = frameCount;
 		}
 
 		internal static Type FindType(string name)

@@ -94,11 +94,11 @@ namespace UnityEngine
 			foreach (var b in components.OfType<MonoBehaviour>().ToList()) Engine.Send(b, method, value);
 		}
 
-		// Finds an active object by name; a path "a/b" walks down from the root object a.
+		// Finds an active object by name; a path "a/b" walks down from an object a.
 		public static GameObject Find(string name)
 		{
 			string[] path = name.Split('/');
-			Transform t = Engine.objects.FirstOrDefault(o => o.name == path[0] && o.activeInHierarchy && (path.Length == 1 || o.transform.parent == null))?.transform;
+			Transform t = Engine.objects.FirstOrDefault(o => o.name == path[0] && o.activeInHierarchy)?.transform;
 			foreach (string part in path.Skip(1))
 				t = t?.children.FirstOrDefault(c => c.gameObject.name == part && c.gameObject.activeInHierarchy);
 			return t?.gameObject;
@@ -110,6 +110,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject;
+
+		public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
