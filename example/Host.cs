@@ -47,8 +47,8 @@ public static class Host
 			case "speed":
 				float v = float.Parse(w[2], Invariant);
 				target.rigidbody.velocity = target.transform.forward * v;
-				// Wheels of radius 0.5 turning with the body.
-				foreach (var wheel in target.GetComponentsInChildren<WheelCollider>()) wheel.rpm = v * 60 / (float)(Math.PI * 1.0);
+				// Wheels of radius 0.5 turn v / π times a second.
+				foreach (var wheel in target.GetComponentsInChildren<WheelCollider>()) wheel.rpm = v * 60 / (float)Math.PI;
 				break;
 			case "show":
 				if (target != null) Show(target);

@@ -5,4 +5,9 @@ using System.Linq;
 string scene = args.FirstOrDefault(a => !a.StartsWith("--")) ?? "Splash";
 Host.Start(scene, !args.Contains("--no-accelerometer"));
 string line;
-while ((line = Console.ReadLine()) != null && Host.Do(line)) { }
+bool running = true;
+while (running && (line = Console.ReadLine()) != null)
+{
+	try { running = Host.Do(line); }
+	catch (Exception e) { Console.WriteLine("cannot do '" + line + "': " + e.Message); }
+}

@@ -50,18 +50,16 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 centerOfMass;
 		public float drag;
-		public float mass = 1;
 		public bool useGravity = true;
 		public bool isKinematic;
 
-		// A force applied for one physics step of 0.02 s.
-		public void AddForce(float x, float y, float z) { velocity += new Vector3(x, y, z) * (0.02f / mass); }
+		// A force on a mass of 1 for one physics step of 0.02 s.
+		public void AddForce(float x, float y, float z) { velocity += new Vector3(x, y, z) * 0.02f; }
 	}
 
 	// An axis-aligned box around the object's position, for Physics.Raycast.
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
@@ -99,7 +97,7 @@ namespace UnityEngine
 			var dir = direction.normalized;
 			foreach (var box in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>()))
 			{
-				if (!box.enabled || box.isTrigger || box.destroyed) continue;
+				if (box.isTrigger || box.destroyed) continue;
 				Vector3 min = box.transform.position + box.center - box.size * 0.5f, max = min + box.size;
 				float near = 0, far = distance;
 				bool inside = true;

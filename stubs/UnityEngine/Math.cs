@@ -126,8 +126,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random random = new System.Random();
-		public static int seed { set { random = new System.Random(value); } }
+		static readonly System.Random random = new System.Random();
 		public static float value { get { return (float)random.NextDouble(); } }
 		// The int form leaves out max; the float form may return max.
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }

@@ -26,7 +26,6 @@ namespace UnityEngine
 {
 	public class LocalUser
 	{
-		public string userName = "Local Player";
 		public Texture2D image;
 		public void Authenticate(Action<bool> callback) { image = new Texture2D(64, 64) { name = "player image" }; callback(true); }
 	}
