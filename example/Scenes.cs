@@ -313,15 +313,14 @@ public static class Scenes
 
 	static GameObject Police(GameObject car)
 	{
-		Lights(car, "Red", 0.5f, out Light r);
-		Lights(car, "Blue", 3f, out Light b);
-		Script<PoliceSiren>(car, "r", r, "b", b);
+		Script<PoliceSiren>(car, "r", Lamp(car, "Red", 0.5f), "b", Lamp(car, "Blue", 3f));
 		return car;
 	}
 
-	static void Lights(GameObject car, string name, float intensity, out Light light)
+	static Light Lamp(GameObject car, string name, float intensity)
 	{
-		light = Obj(name, car).AddComponent<Light>();
+		var light = Obj(name, car).AddComponent<Light>();
 		light.intensity = intensity;
+		return light;
 	}
 }

@@ -81,12 +81,9 @@ namespace UnityEngine
 				var o = destroyQueue[0];
 				destroyQueue.RemoveAt(0);
 				if (o.destroyed) continue;
-				if (o is GameObject go)
-				{
-					foreach (var t in go.transform.Hierarchy().Reverse().ToList()) Remove(t.gameObject);
-					go.transform.parent = null;
-				}
-				else RemoveComponent((Component)o);
+				var go = (GameObject)o;
+				foreach (var t in go.transform.Hierarchy().Reverse().ToList()) Remove(t.gameObject);
+				go.transform.parent = null;
 			}
 			if (levelToLoad == null) return;
 			string level = levelToLoad;
@@ -196,7 +193,7 @@ namespace UnityEngine
 					object v = f.GetValue(from);
 					if (f.FieldType == typeof(bool) && (f.Name == "awoken" || f.Name == "started")) continue;
 					if (v is Material m) v = new Material { color = m.color, mainTexture = m.mainTexture };
-					else if (v is Array a && !(v is float[]) && a.GetType().GetElementType().IsSubclassOf(typeof(Object)))
+					else if (v is Array a && a.GetType().GetElementType().IsSubclassOf(typeof(Object)))
 					{
 						var copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
 						for (int i = 0; i < a.Length; i++) copy.SetValue(Mapped(a.GetValue(i), map), i);

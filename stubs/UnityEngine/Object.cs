@@ -18,28 +18,23 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || (!a && !b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		// Removes the object at the end of the frame.
+		// Removes the game object, with its children, at the end of the frame.
 		public static void Destroy(Object o) { if (o) Engine.destroyQueue.Add(o); }
 
-		public static void DontDestroyOnLoad(Object o)
-		{
-			GameObject go = o as GameObject ?? ((Component)o).gameObject;
-			go.transform.root.gameObject.keep = true;
-		}
+		public static void DontDestroyOnLoad(Object o) { ((GameObject)o).transform.root.gameObject.keep = true; }
 
-		// Copies the object's hierarchy with its components' fields; references inside the copied
+		// Copies the game object's hierarchy with its components' fields; references inside the copied
 		// hierarchy point at the copies.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			GameObject copy = Engine.Copy(source, null, map);
+			GameObject copy = Engine.Copy((GameObject)original, null, map);
 			foreach (var pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform))
 					Engine.CopyFields((Component)pair.Key, (Component)pair.Value, map);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			return original is GameObject ? copy : (Object)map[original];
+			return copy;
 		}
 
 		public override string ToString() { return name; }
