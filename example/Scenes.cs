@@ -7,6 +7,9 @@ public static class Scenes
 {
 	const string Package = "com.examplestudio.speedstreettokyo";
 	public const int Tracks = 3;
+	// Per garage car: top speed, braking and handling in the race and in the run, growing with its menu bars.
+	static readonly float[][] RaceStats = { new[] { 220f, 160f, 3f }, new[] { 250f, 160f, 3.5f }, new[] { 250f, 200f, 4f } };
+	static readonly float[][] RunStats = { new[] { 85f, 750f, 20f }, new[] { 100f, 750f, 25f }, new[] { 100f, 850f, 30f } };
 
 	public static void Register()
 	{
@@ -98,8 +101,9 @@ public static class Scenes
 		// Track selection
 		var window = Rend(Obj("TrackWindow"));
 		var trackImg = Texs("track", Tracks);
-		window.material.mainTexture = trackImg[0];
-		var central = Script<MenuOptionsCentral>(window.gameObject, "size", Tracks, "trackImg", trackImg, "window", window);
+		int track = Manager.Instance.GetTrack();
+		window.material.mainTexture = trackImg[track];
+		var central = Script<MenuOptionsCentral>(window.gameObject, "size", Tracks, "index", track, "trackImg", trackImg, "window", window);
 		Script<MenuOptionsToggler>(Obj("TrackLeft"), "type", 0, "dir", -1, "menuOptionsCentral", central);
 		Script<MenuOptionsToggler>(Obj("TrackRight"), "type", 0, "dir", 1, "menuOptionsCentral", central);
 		Linker("RaceStart", "raceStarter");
@@ -201,16 +205,21 @@ public static class Scenes
 			"highlight", Rend(Obj(name + "Highlight", item)), "cols", cols);
 	}
 
-	// The race and run screens: results with repeat and ok, pause panel and button.
+	// The race and run screens: results and pause panels, each with repeat and ok, and the pause button.
 	static object[] Hud()
 	{
-		var results = Obj("ResultsPanel");
+		var results = EndButtons("ResultsPanel");
 		var text = Gui("ResultsText", results);
-		Linker("Repeat", "repeat", results);
-		Linker("Ok", "ok", results);
-		results.SetActive(false);
 		Linker("PauseButton", "resumepause");
-		return new object[] { "resultsPanel", results, "resultsText", text, "pausePanel", Inactive(Obj("PausePanel")) };
+		return new object[] { "resultsPanel", Inactive(results), "resultsText", text, "pausePanel", Inactive(EndButtons("PausePanel")) };
+	}
+
+	static GameObject EndButtons(string panel)
+	{
+		var o = Obj(panel);
+		Linker("Repeat", "repeat", o);
+		Linker("Ok", "ok", o);
+		return o;
 	}
 
 	static GameObject Car(string name, string tag, float x, float z)
@@ -231,15 +240,22 @@ public static class Scenes
 		for (int w = 0; w < 4; w++) Obj("WP" + w, route, -2, 0.5f, 40 * (w + 1));
 		var grid = Obj("Grid", null, 0, 0.5f, 0);
 
-		var player = Car("Player", "Player", 0, -10);
-		player.AddComponent<AudioSource>();
-		var body = Rend(Obj("Body", player));
-		Script<RaceCarScript>(player, "FrontLeftWheel", Wheel(player, "FL", -1, 1.5f), "FrontRightWheel", Wheel(player, "FR", 1, 1.5f),
-			"BackLeftWheel", Wheel(player, "BL", -1, -1.5f), "BackRightWheel", Wheel(player, "BR", 1, -1.5f),
-			"centreOfMass", player.transform.GetChild(0), "GearRatio", new[] { 4.3f, 2.7f, 1.9f, 1.4f, 1.1f }, "EngineTorque", 600.0,
-			"lowSpeed", 20f, "lowSpeedSteer", 30f, "medSpeed", 50f, "medSpeedSteer", 15f, "highSpeedSteer", 8f, "carBody", body,
-			"tires", Enumerable.Range(0, 4).Select(i => Rend(Obj("Tire" + i, player))).ToArray(),
-			"bodyColors", Texs("car0colour", 4), "tireTextures", Texs("tire", 3), "sight", Obj("Sight", player, 0, 0, 3).transform);
+		var players = new RaceCarScript[RaceStats.Length];
+		for (int c = 0; c < players.Length; c++)
+		{
+			var player = Car("Player", "Player", 0, -10);
+			player.AddComponent<AudioSource>();
+			players[c] = Script<RaceCarScript>(player, "FrontLeftWheel", Wheel(player, "FL", -1, 1.5f), "FrontRightWheel", Wheel(player, "FR", 1, 1.5f),
+				"BackLeftWheel", Wheel(player, "BL", -1, -1.5f), "BackRightWheel", Wheel(player, "BR", 1, -1.5f),
+				"centreOfMass", player.transform.GetChild(0), "GearRatio", new[] { 4.3f, 2.7f, 1.9f, 1.4f, 1.1f }, "EngineTorque", 600.0,
+				"lowSpeed", 20f, "lowSpeedSteer", 30f, "medSpeed", 50f, "medSpeedSteer", 15f, "highSpeedSteer", 8f, "carBody", Rend(Obj("Body", player)),
+				"tires", Enumerable.Range(0, 4).Select(i => Rend(Obj("Tire" + i, player))).ToArray(), "bodyColors", Texs("car" + c + "colour", 4),
+				"tireTextures", Texs("tire", 3), "sight", Obj("Sight", player, 0, 0, 3).transform,
+				"maxSpeed", RaceStats[c][0], "brakingTorque", RaceStats[c][1], "handling", RaceStats[c][2]);
+			var camera = Obj("RaceCamera", player, 0, 3, -8);
+			camera.AddComponent<Camera>();
+			Script<DistanceCuller>(camera, "d1", 100f, "d2", 200f, "d3", 300f, "d4", 400f);
+		}
 
 		string[] tags = { "JA", "FE", "LA", "LO" };
 		var ai = new AutoCar[4];
@@ -259,36 +275,38 @@ public static class Scenes
 		Box(respawnBox, false, 20, 5, 1);
 		Script<RespawnBox>(respawnBox, "nextWP", 2);
 		var speedo = Script<Speedo>(Obj("Speedo"), "dialTex", Tex("dial"), "needleTex", Tex("needle"), "stopAngle", -120f, "topSpeedAngle", 120f);
-		var camera = Obj("RaceCamera", player, 0, 3, -8);
-		camera.AddComponent<Camera>();
-		Script<DistanceCuller>(camera, "d1", 100f, "d2", 200f, "d3", 300f, "d4", 400f);
 		Linker("RespawnButton", "respawn");
 		Linker("InGameLogo", "inGameLogSpon");
 
 		Script<Organiser>(Obj("Organiser"), Hud().Concat(new object[] { "header", Gui("Header"), "countdown", Gui("Countdown"),
-			"raceCar", player.GetComponent<RaceCarScript>(), "aiCars", ai, "speedo", speedo }).ToArray());
+			"raceCars", players, "aiCars", ai, "speedo", speedo }).ToArray());
 	}
 
 	static void Run()
 	{
-		var player = Car("Player", "Player", 1.75f, 0);
-		player.AddComponent<AudioSource>();
-		var visible = Obj("Visible", player);
-		var police = Police(Obj("PoliceCar", player));
-		Script<RunCarScript>(player, "visibleComponents", visible, "policeCar", police.transform,
-			"FrontLeftWheel", Wheel(player, "FL", -1, 1.5f), "FrontRightWheel", Wheel(player, "FR", 1, 1.5f),
-			"centreOfMass", player.transform.GetChild(0), "policeSiren", Obj("SirenSound", player).AddComponent<AudioSource>(),
-			"carCrash", Obj("CrashSound", player).AddComponent<AudioSource>(), "normalTorque", 400f, "pitchConstant", 0.02f,
-			"carBody", Rend(Obj("Body", visible)), "tires", Enumerable.Range(0, 4).Select(i => Rend(Obj("Tire" + i, visible))).ToArray(),
-			"bodyColors", Texs("car0colour", 4), "tireTextures", Texs("tire", 3));
-		player.GetComponent<RunCarScript>().policeSiren.volume = 0;
-		var killer = Obj("npcKiller", player, 0, 0, -20);
-		killer.tag = "npcKiller";
-		Box(killer, true, 20, 5, 1);
+		var players = new RunCarScript[RunStats.Length];
+		for (int c = 0; c < players.Length; c++)
+		{
+			var player = Car("Player", "Player", 1.75f, 0);
+			player.AddComponent<AudioSource>();
+			var visible = Obj("Visible", player);
+			var police = Police(Obj("PoliceCar", player));
+			players[c] = Script<RunCarScript>(player, "visibleComponents", visible, "policeCar", police.transform,
+				"FrontLeftWheel", Wheel(player, "FL", -1, 1.5f), "FrontRightWheel", Wheel(player, "FR", 1, 1.5f),
+				"centreOfMass", player.transform.GetChild(0), "policeSiren", Obj("SirenSound", player).AddComponent<AudioSource>(),
+				"carCrash", Obj("CrashSound", player).AddComponent<AudioSource>(), "normalTorque", 400f, "pitchConstant", 0.02f,
+				"carBody", Rend(Obj("Body", visible)), "tires", Enumerable.Range(0, 4).Select(i => Rend(Obj("Tire" + i, visible))).ToArray(),
+				"bodyColors", Texs("car" + c + "colour", 4), "tireTextures", Texs("tire", 3),
+				"maxSpeed", RunStats[c][0], "brakingTorque", RunStats[c][1], "handling", RunStats[c][2]);
+			players[c].policeSiren.volume = 0;
+			var killer = Obj("npcKiller", player, 0, 0, -20);
+			killer.tag = "npcKiller";
+			Box(killer, true, 20, 5, 1);
+		}
 
 		var camera = Obj("RunCamera");
 		camera.AddComponent<Camera>();
-		var follow = Script<CamFollow>(camera, "target", player.transform);
+		var follow = camera.AddComponent<CamFollow>();
 
 		string[] kinds = { "NpcSedan", "NpcVan", "NpcPolice" };
 		var prefabs = new GameObject[3];
@@ -303,11 +321,11 @@ public static class Scenes
 			if (k == 2) Police(npc);
 			npc.SetActive(false);
 		}
-		Script<Generator>(Obj("Generator"), "npcPrefabs", prefabs, "player", player.transform);
+		Script<Generator>(Obj("Generator"), "npcPrefabs", prefabs);
 		Box(Script<Queuer>(Obj("Queuer1", null, 0, 0, 300), "type", 0, "num", 3).gameObject, true, 20, 5, 1);
 		Box(Script<Queuer>(Obj("Queuer2", null, 0, 0, 600), "type", 1, "num", 2).gameObject, true, 20, 5, 1);
 
-		Script<Organiser>(Obj("Organiser"), Hud().Concat(new object[] { "runCar", player.GetComponent<RunCarScript>(), "camFollow", follow,
+		Script<Organiser>(Obj("Organiser"), Hud().Concat(new object[] { "runCars", players, "camFollow", follow,
 			"distanceText", Gui("Distance"), "overtakesText", Gui("Overtakes"), "heatText", Gui("Heat") }).ToArray());
 	}
 

@@ -25,6 +25,8 @@ public class DialogTests
 		Assert.Null(Obj("DialogPanel"));
 		Then("wait 20\nclick RaceStart\nwait 1\nenter FinishLine Player\nenter FinishLine Player\nenter FinishLine Player\nclick Ok\nwait 1.5");
 		Assert.Contains(Text("DialogText"), new[] { Localisation.Instance.RateOffer, Localisation.Instance.FreeOffer, Localisation.Instance.VideoOffer });
+		Then("click DialogNo\nkey Escape");
+		Assert.Equal("Do you really want to quit?", Text("DialogText"));
 	}
 
 	[Fact]

@@ -51,6 +51,10 @@ public class MenuTests
 		Assert.Equal("track0", Texture("TrackWindow"));
 		Then("click TrackLeft\nclick RaceStart");
 		Assert.Equal("Race2", Application.loadedLevelName);
+		Then("wait 1\nenter FinishLine Player\nenter FinishLine Player\nenter FinishLine Player\nclick Ok\nwait 0.1");
+		Assert.Equal("track2", Texture("TrackWindow"));
+		Then("click RaceStart");
+		Assert.Equal("Race2", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -16,13 +16,13 @@ public class RaceTests
 	[Fact]
 	public void RaceStartsWithTheChosenCarAndLetsGoAfterTheCountdown()
 	{
-		var car = Race("click TabTires\nclick Tire1\nclick TabEngine\nclick UpgradeSpeed\nclick UpgradeBrakes");
+		var car = Race("click CarRight\nclick BuyCar\nclick TabTires\nclick Tire1\nclick TabEngine\nclick UpgradeSpeed");
 		Assert.Equal("Race0", Application.loadedLevelName);
 		Assert.Equal("tire1", Texture("Player/Tire3"));
-		Assert.Equal("car0colour0", Texture("Player/Body"));
-		Assert.Equal(220 * 1.13f, car.TellMaxSpeed(), 3);
-		Assert.Equal(160 * 1.13f, car.brakingTorque, 3);
-		Assert.Equal(3f, car.handling);
+		Assert.Equal("car1colour0", Texture("Player/Body"));
+		Assert.Equal(250 * 1.13f, car.TellMaxSpeed(), 3);
+		Assert.Equal(160f, car.brakingTorque);
+		Assert.Equal(3.5f, car.handling);
 		Assert.Equal(car.TellMaxSpeed(), Get<Speedo>("Speedo").topSpeed);
 		Then("wait 2.5");
 		Assert.Equal("1", Text("Countdown"));
@@ -91,7 +91,7 @@ public class RaceTests
 	public void LapsEndTheRaceWithThePositionAndItsReward()
 	{
 		Race();
-		Then("wait 3\nenter FinishLine JA\nenter FinishLine JA\nenter FinishLine Grid\nenter FinishLine Player\nenter FinishLine Player\nenter HeaderLine Player");
+		Then("wait 3\nenter FinishLine JA\nenter FinishLine JA\nenter FinishLine RespawnBox\nenter FinishLine Player\nenter FinishLine Player\nenter HeaderLine Player");
 		Assert.Equal("LAP 3/3", Text("Header"));
 		Assert.Null(Obj("ResultsPanel"));
 		Then("enter FinishLine JA\nenter FinishLine LA\nenter FinishLine Player");
@@ -140,17 +140,23 @@ public class RaceTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.Null(Obj("Adia_BannerDisplayer"));
-		Then("enter FinishLine Player\nenter FinishLine Player\nenter FinishLine Player");
-		Assert.NotNull(Obj("Adia_BannerDisplayer"));
-		Assert.NotNull(Obj("AdiainterstitialDisplayer"));
 		var organiser = Organiser.Instance;
-		Then("click Repeat\nwait 0.1");
+		Then("click PauseButton\nclick PausePanel/Repeat\nwait 0.1");
 		Assert.Equal("Race0", Application.loadedLevelName);
 		Assert.NotSame(organiser, Organiser.Instance);
+		Assert.Equal(new[] { 1f, 1f }, new[] { Time.timeScale, AudioListener.volume });
+		Then("click PauseButton\nclick PausePanel/Ok\nwait 0.1");
+		Assert.Equal("Menu2", Application.loadedLevelName);
+		Assert.Equal(new[] { 1f, 1f }, new[] { Time.timeScale, AudioListener.volume });
+		Then("click RaceStart\nwait 0.2\nenter FinishLine Player\nenter FinishLine Player\nenter FinishLine Player\nclick PauseButton");
+		Assert.NotNull(Obj("Adia_BannerDisplayer"));
+		Assert.NotNull(Obj("AdiainterstitialDisplayer"));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Null(Obj("PausePanel"));
+		Then("click Repeat\nwait 0.1");
+		Assert.Equal("Race0", Application.loadedLevelName);
 		Assert.Equal("LAP 1/3", Text("Header"));
-		Then("click PauseButton\nclick ResultsPanel/Ok");
-		Assert.Null(Obj("ResultsPanel"));
-		Then("click PauseButton\nenter FinishLine Player\nenter FinishLine Player\nenter FinishLine Player\nclick Ok");
+		Then("enter FinishLine Player\nenter FinishLine Player\nenter FinishLine Player\nclick Ok");
 		Assert.Equal("Menu2", Application.loadedLevelName);
 	}
 }

@@ -21,11 +21,12 @@ public class RunTests
 		int[,] modes = { { 1, 1 }, { 1, 0 }, { 0, 1 } };
 		for (int mode = 0; mode < 3; mode++)
 		{
-			var car = Start(mode, "click TabColor\nclick Color1");
+			var car = Start(mode, "click CarRight\nclick BuyCar\nclick TabColor\nclick Color1");
 			Assert.Equal("Run", Application.loadedLevelName);
 			Assert.Equal(modes[mode, 0], Field<int>(car, "gameMode"));
 			Assert.Equal(modes[mode, 1], Field<int>(car, "trafficMode"));
-			Assert.Equal("car0colour1", Texture("Player/Visible/Body"));
+			Assert.Equal("car1colour1", Texture("Player/Visible/Body"));
+			Assert.Equal(100f, Field<float>(car, "maxSpeed"));
 			Assert.Equal("tire0", Texture("Player/Visible/Tire2"));
 			Assert.Equal(10, Traffic().Count(n => n.transform.position.z > 30));
 			Assert.Equal(mode == 2, Obj("robber") != null);
@@ -46,6 +47,9 @@ public class RunTests
 		float z = first.transform.position.z;
 		Then("wait 1");
 		Assert.Equal(z + (first.GetLane() > 1 ? -1 : 1) * first.GetSpeed(), first.transform.position.z, 0);
+		// Its row's spot is still ahead of the player, yet it comes back ahead of the farthest row (200).
+		Then("enter npc_0_0 npcKiller");
+		Assert.InRange(first.transform.position.z, 235, 245);
 
 		Start(0);
 		NPC behind = Get<NPC>("npc_0_0"), ahead = Get<NPC>("npc_1_0");
@@ -60,7 +64,12 @@ public class RunTests
 		Then("speed Player 40\nwait 1.5\nenter npc_0_0 npcKiller\nenter npc_0_1 npcKiller");
 		Assert.InRange(Obj("npc_0_0").transform.position.z, 235, 245);
 		Assert.InRange(Obj("npc_0_1").transform.position.z, 235, 245);
-		Assert.NotEqual(Get<NPC>("npc_0_0").GetLane(), Get<NPC>("npc_0_1").GetLane());
+		// A row's two cars sent back together never share a lane, each of these times.
+		for (int k = 0; k < 10; k++)
+		{
+			Assert.NotEqual(Get<NPC>("npc_0_0").GetLane(), Get<NPC>("npc_0_1").GetLane());
+			Then("enter npc_0_0 npcKiller\nenter npc_0_1 npcKiller");
+		}
 
 		Then("enter Queuer1 Player");
 		var queue = new[] { "queue_0", "queue_1", "queue_2" }.Select(Obj).ToArray();
@@ -74,7 +83,7 @@ public class RunTests
 	public void ChaseStartsOnAHitAndASecondHitEndsTheRun()
 	{
 		var car = Start(0);
-		Then("hit Player npc_0_0");
+		Then("click PauseButton\nwait 0.2\nclick PauseButton\nhit Player npc_0_0");
 		Assert.Equal("HEAT 1", Text("Heat"));
 		Assert.True(Get<AudioSource>("CrashSound").isPlaying);
 		Assert.False(Field<bool>(car, "isBeingChased"));

@@ -13,28 +13,27 @@ public class DialogBox : MonoBehaviour
 	[SerializeField] private TextMesh message;
 	[SerializeField] private DialogButton yes;
 	[SerializeField] private DialogButton no;
+	private string ownText;
 	
 	
 	private void Awake( )
 	{
 		
 		Instance = this;
+		ownText = message.text;
 		
 	}
 	
 	
 	/// <summary>
-	/// An empty message keeps the panel's own text.
+	/// An empty message shows the panel's own text.
 	/// </summary>
 	public void CreateDialog( string message_, int a, int type, int b )
 	{
 		
 		panel.SetActive( true );
 		
-		if( !string.IsNullOrEmpty( message_ ) )
-		{
-		    message.text = message_;
-		}
+		message.text = string.IsNullOrEmpty( message_ ) ? ownText : message_;
 		
 		yes.SetResponse( type );
 		no.SetResponse( -1 );

@@ -12,7 +12,7 @@ public class Generator : MonoBehaviour {
 	public static Generator Instance;
 
 	[SerializeField] private GameObject[] npcPrefabs;
-	[SerializeField] private Transform player;
+	private Transform player;
 	[SerializeField] private int rows = 5;
 	[SerializeField] private int carsPerRow = 2;
 	[SerializeField] private float rowGap = 40f;
@@ -32,6 +32,7 @@ public class Generator : MonoBehaviour {
 
 	void Start() {
 		trafficMode = Manager.Instance.GetTrafficMode();
+		player = GameObject.FindWithTag("Player").transform;
 		cars = new NPC[rows, carsPerRow];
 		rowZ = new float[rows];
 		farthestZ = player.position.z;
@@ -63,7 +64,7 @@ public class Generator : MonoBehaviour {
 		return car.GetComponent<NPC>();
 	}
 
-	// Puts the car at z in a lane that no car of its row at z and not the robber holds.
+	// Puts the car at z in a lane that no other car of its row and not the robber holds.
 	void Place(NPC car, float z, int row) {
 		List<int> free = new List<int>();
 		for (int lane = 0; lane < laneX.Length; lane++) {
@@ -73,7 +74,7 @@ public class Generator : MonoBehaviour {
 		}
 		for (int j = 0; row >= 0 && j < carsPerRow; j++) {
 			NPC other = cars[row, j];
-			if (other && other != car && Mathf.Abs(other.transform.position.z - z) < 1f) {
+			if (other && other != car) {
 				free.Remove(other.GetLane());
 			}
 		}
@@ -88,7 +89,9 @@ public class Generator : MonoBehaviour {
 			Destroy(queued[i - rows].gameObject);
 			return;
 		}
-		if (rowZ[i] <= player.position.z) {
+		// The row moves ahead of the farthest one, unless it is the farthest (its other car came back
+		// first) and still ahead of the player.
+		if (rowZ[i] < farthestZ || rowZ[i] <= player.position.z) {
 			farthestZ = rowZ[i] = farthestZ + rowGap;
 		}
 		Place(cars[i, j], rowZ[i], i);

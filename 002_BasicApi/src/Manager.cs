@@ -119,6 +119,7 @@ public class Manager : MonoBehaviour
 	public void SetTrack( int track_ ) { track = track_; }
 	public int GetGameMode( ) { return gameMode; }
 	public int GetTrafficMode( ) { return trafficMode; }
+	public int GetTrack( ) { return track; }
 	
 	public void GoToRace( ) { Application.LoadLevel( "Race" + track ); }
 	public void GoToRun( ) { Application.LoadLevel( "Run" ); }

@@ -16,7 +16,8 @@ public class Organiser : MonoBehaviour {
 	[SerializeField] private GameObject pausePanel;
 
 	//Race
-	[SerializeField] private RaceCarScript raceCar;
+	[SerializeField] private RaceCarScript[] raceCars = new RaceCarScript[0];
+	private RaceCarScript raceCar;
 	[SerializeField] private AutoCar[] aiCars;
 	[SerializeField] private Speedo speedo;
 	[SerializeField] private GUIText countdown;
@@ -25,7 +26,8 @@ public class Organiser : MonoBehaviour {
 	private Dictionary<string, int> laps = new Dictionary<string, int>();
 
 	//Run
-	[SerializeField] private RunCarScript runCar;
+	[SerializeField] private RunCarScript[] runCars = new RunCarScript[0];
+	private RunCarScript runCar;
 	[SerializeField] private CamFollow camFollow;
 	[SerializeField] private GUIText distanceText;
 	[SerializeField] private GUIText overtakesText;
@@ -41,6 +43,17 @@ public class Organiser : MonoBehaviour {
 
 	void Awake() {
 		Instance = this;
+		raceCar = Pick(raceCars);
+		runCar = Pick(runCars);
+	}
+
+	// The scene holds a player car for each garage car: the chosen one takes the road, the others stay off.
+	T Pick<T>(T[] cars) where T : Component {
+		int id = Manager.Instance.GetCarId();
+		for (int i = 0; i < cars.Length; i++) {
+			cars[i].gameObject.SetActive(i == id);
+		}
+		return cars.Length > 0 ? cars[id] : null;
 	}
 
 	void Start() {
@@ -63,6 +76,7 @@ public class Organiser : MonoBehaviour {
 			runCar.SetTrafficMode(m.GetTrafficMode());
 			runCar.Customise(m.GetColorId(), m.GetTireId(), m.GetParamLevel(2), m.GetParamLevel(3), m.GetParamLevel(4));
 			runCar.SetCamFollow(camFollow);
+			camFollow.target = runCar.transform;
 			startZ = runCar.transform.position.z;
 		}
 	}
@@ -151,7 +165,11 @@ public class Organiser : MonoBehaviour {
 		}
 	}
 
+	// Once the race or run is over, the results stay.
 	public void TogglePause() {
+		if (over) {
+			return;
+		}
 		paused = !paused;
 		Time.timeScale = AudioListener.volume = paused ? 0f : 1f;
 		pausePanel.SetActive(paused);

@@ -143,17 +143,17 @@ public class RunCarScript : MonoBehaviour {
 			if(isBeingChased) {
 				//First alert to the wrung ears
 				policeSiren.volume = Mathf.MoveTowards(policeSiren.volume, 1, Time.deltaTime);
-				// Dividing by timeScale keeps the camera moving at real-time speed during slow
-				// motion.
-				camFollow.distance = Mathf.MoveTowards(camFollow.distance, -9.5f, (2*Time.deltaTime)/Time.timeScale);
-				camFollow.height = Mathf.MoveTowards(camFollow.height, 8f, (2*Time.deltaTime)/Time.timeScale);
+				// Unscaled time keeps the camera moving at real-time speed during slow motion, and
+				// stays defined while a pause holds timeScale at zero.
+				camFollow.distance = Mathf.MoveTowards(camFollow.distance, -9.5f, 2*Time.unscaledDeltaTime);
+				camFollow.height = Mathf.MoveTowards(camFollow.height, 8f, 2*Time.unscaledDeltaTime);
 				policeCar.localPosition = new Vector3(policeCar.localPosition.x, policeCar.localPosition.y,
 				                                      Mathf.MoveTowards(policeCar.localPosition.z, -distance, 14f*Time.deltaTime));
 			} else {
 				
 				policeSiren.volume = Mathf.MoveTowards(policeSiren.volume, 0, Time.deltaTime);
-				camFollow.distance = Mathf.MoveTowards(camFollow.distance, -7f, (2*Time.deltaTime)/Time.timeScale);
-				camFollow.height = Mathf.MoveTowards(camFollow.height, 7f, (2*Time.deltaTime)/Time.timeScale);
+				camFollow.distance = Mathf.MoveTowards(camFollow.distance, -7f, 2*Time.unscaledDeltaTime);
+				camFollow.height = Mathf.MoveTowards(camFollow.height, 7f, 2*Time.unscaledDeltaTime);
 				policeCar.localPosition = new Vector3(policeCar.localPosition.x, policeCar.localPosition.y,
 				                                      Mathf.MoveTowards(policeCar.localPosition.z, -12f, 7f*Time.deltaTime));
 			}

@@ -215,7 +215,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time, deltaTime, timeScale = 1;
+		public static float time, deltaTime, unscaledDeltaTime = 1 / 30f, timeScale = 1;
 	}
 
 	public struct Touch
