@@ -41,7 +41,7 @@ namespace UnityEngine
 		// One frame at 30 a second.
 		public static void Frame()
 		{
-			Time.deltaTime = Time.timeScale / 30f;
+			Time.deltaTime = Time.timeScale * Time.unscaledDeltaTime;
 			Time.time += Time.deltaTime;
 			frameCount++;
 			var all = Behaviours(b => true);
