@@ -41,16 +41,34 @@ public class AdTests
 		Assert.DoesNotContain(package, Banner());
 	}
 
-	[Fact]
-	public void BrokenInstructionsAreReportedAndTheMenuGoesOn()
+	static string AdServer(string instructions)
 	{
-		string root = Path.Combine(Path.GetTempPath(), "broken-ad-server");
+		string root = Path.Combine(Path.GetTempPath(), "broken-ad-server", Guid.NewGuid().ToString());
 		string publisher = Path.Combine(root, "Adia/Publishers/com.examplestudio.speedstreettokyo");
 		Directory.CreateDirectory(publisher);
-		File.WriteAllText(Path.Combine(publisher, "ServerInstructions.txt"), "1#two#");
+		File.WriteAllText(Path.Combine(publisher, "ServerInstructions.txt"), instructions);
+		return root;
+	}
+
+	[Fact]
+	public void BrokenAdFilesAreReportedOrSkippedAndTheMenuGoesOn()
+	{
+		string root = AdServer("1#two#");
 		string output = WithAdHost("127.0.0.1:" + AdNetwork.AdServer.Start(root), () => Run("wait 0.5\nclick CarRight\nclick BuyCar"));
 		Assert.Contains("FormatException", output);
 		Assert.Equal("1000", Text("CashText"));
+
+		// An ad whose images are missing and whose link files hold one link only.
+		root = AdServer("1#1#com.adgame.broken#1#https://play.google.com/store/apps/details?id=com.adgame.broken#");
+		string inventory = Path.Combine(root, "Adia/Inventory/com.adgame.broken");
+		Directory.CreateDirectory(inventory);
+		File.WriteAllText(Path.Combine(inventory, "BannerLink.txt"), "http://www.adnetwork.example/Adia/Count/impression#");
+		File.WriteAllText(Path.Combine(inventory, "InterstitialLink.txt"), "http://www.adnetwork.example/Adia/Count/impression#");
+		output = WithAdHost("127.0.0.1:" + AdNetwork.AdServer.Start(root), () => Run("wait 0.5"));
+		Assert.Contains("Banners/1.jpg 404", output);
+		Assert.DoesNotContain("BannerLoaded", output);
+		Assert.Contains("Failed in Interstitial Download", output);
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	[Fact]
@@ -67,15 +85,32 @@ public class AdTests
 		Assert.Contains("GET /Adia/Count/" + package + "/interstitial-click", output);
 		Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=" + package, output);
 		Rect cross = Get<GUITexture>("Cross").pixelInset;
+		Then("touch " + (cross.x + cross.width / 2) + " " + cross.y / 2 + "\nuntouch");
+		Assert.NotNull(Obj("AdiainterstitialDisplayer"));
 		Then("touch " + (cross.x + cross.width / 2) + " " + (cross.y + cross.height / 2) + "\nuntouch");
 		Assert.Null(Obj("AdiainterstitialDisplayer"));
 		Assert.Null(Obj("Cross"));
+
+		// Back in the menu the images come from the drive, not the ad server.
+		output = Then("click RaceStart\nwait 0.2\nclick PauseButton\nclick PausePanel/Ok\nwait 1");
+		Assert.DoesNotContain("/En/", output);
+		FI_BannerAd.ShowAd("BOTTOM_CENTER");
+		FI_InterstitialAd.ShowAd();
+		Then("wait 0.1");
+		byte[] served = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "AdServer/Adia/Inventory", package, "En/Interstitials/1.jpg"));
+		Assert.Equal(served, Get<GUITexture>("Adia_BannerDisplayer").texture.EncodeToJPG());
+		Assert.Equal(served, Get<GUITexture>("AdiainterstitialDisplayer").texture.EncodeToJPG());
 	}
 
 	[Fact]
 	public void OfferTilesShowTheOffersAndOpenTheStore()
 	{
-		Run("wait 1");
+		Run("wait 0.04");
+		// A tile hidden and shown again before the offers arrive still gets them.
+		var tile = Obj("Offer1");
+		tile.SetActive(false);
+		tile.SetActive(true);
+		Then("wait 1");
 		Assert.Equal("Drift Kings", Text("Offer0Title"));
 		Assert.Equal("Moto Rush", Text("Offer1Title"));
 		Assert.True(Get<Renderer>("Offer1").enabled);

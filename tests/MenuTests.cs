@@ -20,8 +20,9 @@ public class MenuTests
 		Assert.NotNull(Obj("RunStart"));
 		Then("click Mode0");
 		Assert.Equal(1, Manager.Instance.GetGameMode());
-		Then("click TabTires");
+		Then("click TabEngine\nclick TabTires");
 		Assert.NotNull(Obj("TiresMenu"));
+		Assert.Null(Obj("EngineMenu"));
 		Assert.True(Get<Renderer>("Cover").enabled);
 		Then("click TiresMenu/TiresClose\nwait 0.6");
 		Assert.Null(Obj("TiresMenu"));

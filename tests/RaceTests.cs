@@ -85,6 +85,9 @@ public class RaceTests
 		Then("wait 1.5");
 		Assert.Equal(0f, Obj("LA").transform.position.z);
 		Assert.Equal(0f, Obj("LA").rigidbody.velocity.magnitude);
+		Assert.Equal(0f, Obj("LO").transform.position.z);
+		Then("speed JA 90\nspeed JA 40");
+		Assert.Equal(0f, ja.FrontLeftWheel.brakeTorque);
 	}
 
 	[Fact]

@@ -31,6 +31,9 @@ public class RunTests
 			Assert.Equal(10, Traffic().Count(n => n.transform.position.z > 30));
 			Assert.Equal(mode == 2, Obj("robber") != null);
 		}
+		// A shake reads past 1 g and still steers.
+		Then("tilt 1.5\nwait 0.1");
+		Assert.True(Obj("Player/FL").transform.rotation.y > 0);
 	}
 
 	[Fact]

@@ -53,31 +53,30 @@ public class AutoCar:MonoBehaviour
 		this.positionError = 9 + UnityEngine.Random.Range(- 4,4);
 		// Int overload again: adds -2 to 1.
 		this.EngineTorque += UnityEngine.Random.Range(- 2,2);
-		this.stuckSpeed[0] = this.stuckSpeed[1] = this.stuckSpeed[2] = 0;
+		this.stuckSpeed[0] = this.stuckSpeed[1] = this.stuckSpeed[2] = -1;
 		// Infinite wheel mass holds the car in place; GoCar and EnableAutoRun set it back to 1.
 		this.HoldCar();
 	}
 
 	/// <summary>
-	/// Rolling window of three speed samples, with 0 marking an empty slot.
+	/// Rolling window of three speed samples, with -1 marking an empty slot.
 	/// </summary>
 	public virtual void  StuckCheck()
 	{
-		// A sample of exactly 0 leaves its slot empty, so a car that is fully stopped keeps
-		// refilling the same slot.
-		if(this.stuckSpeed[0] == 0)
+		// A speed is never negative, so a sample of 0 from a fully stopped car fills its slot too.
+		if(this.stuckSpeed[0] < 0)
 		{
 			this.stuckSpeed[0] = this.rigidbody.velocity.magnitude;
 		}
 		else
 		{
-			if(this.stuckSpeed[1] == 0)
+			if(this.stuckSpeed[1] < 0)
 			{
 				this.stuckSpeed[1] = this.rigidbody.velocity.magnitude;
 			}
 			else
 			{
-				if(this.stuckSpeed[2] == 0)
+				if(this.stuckSpeed[2] < 0)
 				{
 					this.stuckSpeed[2] = this.rigidbody.velocity.magnitude;
 					// The first full window needs a total of at least 10, e.g. samples 4, 3, 2
@@ -114,11 +113,13 @@ public class AutoCar:MonoBehaviour
 			// CurrentGear must index it.
 			this.EngineRPM = (this.FrontLeftWheel.rpm + this.FrontRightWheel.rpm) / 2 * this.GearRatio[this.CurrentGear];
 			this.ShiftGears();
-			// Above 80 the motor torque keeps its last value and the brakes are applied.
+			// Above 80 the motor torque keeps its last value and the brakes are applied; at 80 or
+			// below they are released.
 			if(this.gameObject.rigidbody.velocity.magnitude <= 80)
 			{
-				this.FrontLeftWheel.motorTorque = this.EngineTorque / this.GearRatio[this.CurrentGear];
-				this.FrontRightWheel.motorTorque = this.EngineTorque / this.GearRatio[this.CurrentGear];
+				this.FrontLeftWheel.motorTorque = this.EngineTorque / this.GearRatio[this.CurrentGear] * this.inputTorque;
+				this.FrontRightWheel.motorTorque = this.EngineTorque / this.GearRatio[this.CurrentGear] * this.inputTorque;
+				this.FrontLeftWheel.brakeTorque = this.FrontRightWheel.brakeTorque = 0;
 			}
 			else
 			{

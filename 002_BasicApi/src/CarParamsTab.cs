@@ -27,10 +27,9 @@ public class CarParamsTab : MonoBehaviour {
 		// The index also picks the analytics name, so it must stay within 0 to 2.
 		Analytics.Instance.LogClick("Param : "+paramNames[index]);
 		//hide all submenus
-		carParams[0].HideSubMenu();
-		// Only the first two tabs are hidden, so the list is expected to hold at least two
-		// entries.
-		carParams[1].HideSubMenu();
+		foreach (CarParamsTab carParam in carParams) {
+			carParam.HideSubMenu();
+		}
 		
 		ShowSubmenu();
 	}

@@ -18,11 +18,9 @@ public class CarStats : MonoBehaviour {
 	}
 	
 	
-	void OnDisable(){
+	void OnDestroy(){
 		//unregister events
-		if(carRefreshed){
-			Dispatcher.Instance.CarRefreshed -= CarRefreshed;
-		}
+		Dispatcher.Instance.CarRefreshed -= CarRefreshed;
 	}
 	
 	

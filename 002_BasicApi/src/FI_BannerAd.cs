@@ -112,13 +112,13 @@ public class FI_BannerAd : MonoBehaviour
 		string clickCountLink = null;
 		string impressionCountLink = null;
 		int k = 0;
-		while(text[k] != '#')
+		while(k < text.Length && text[k] != '#')
 		{
 			impressionCountLink = impressionCountLink + text[k];
 			k++;
 		}
 		k++;
-		while(text[k] != '#')
+		while(k < text.Length && text[k] != '#')
 		{
 			clickCountLink = clickCountLink + text[k];
 			k++;
@@ -150,7 +150,7 @@ public class FI_BannerAd : MonoBehaviour
 		{
 			Destroy(bannerDisplayer);
 		}
-		if(remoteAdControl == 0)
+		if(remoteAdControl == 0 || acceptedInstructionsCount == 0)
 		{
 			return;
 		}
@@ -215,6 +215,7 @@ public class FI_BannerAd : MonoBehaviour
 				if(IsInsideInventory(bannerPath) && File.Exists(bannerPath))
 				{
 					banners[j - 1] = new Texture2D(420, 70);
+					banners[j - 1].LoadImage(File.ReadAllBytes(bannerPath));
 					banners[j - 1].anisoLevel = 4;
 					cached[j - 1] = true;
 					if(cached[0] && cached[1] && cached[2])
@@ -255,6 +256,7 @@ public class FI_BannerAd : MonoBehaviour
 			{
 				Directory.CreateDirectory(bannerDirectory);
 			}
+			File.WriteAllBytes(bannerDirectory + bannerName, bytes);
 			Debug.Log("BannerLoaded");
 		}
 		private static bool IsInsideInventory(string path)

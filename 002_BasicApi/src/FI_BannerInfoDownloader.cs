@@ -17,7 +17,7 @@ public class FI_BannerInfoDownloader : MonoBehaviour
 		WWW www = new WWW(downloadPath + recJ.ToString() + ".jpg");
 		float startTime = Time.time;
 		yield return www;
-		if(Time.time - startTime < 59)
+		if(Time.time - startTime < 59 && string.IsNullOrEmpty(www.error))
 		{
 			FI_BannerAd.DownloadedBanner(www.texture, recPackageName, recJ);
 		}
@@ -37,7 +37,7 @@ public class FI_BannerInfoDownloader : MonoBehaviour
 		WWW www = new WWW(downloadPath);
 		float startTime = Time.time;
 		yield return www;
-		if(Time.time - startTime < 59)
+		if(Time.time - startTime < 59 && string.IsNullOrEmpty(www.error))
 		{
 			FI_BannerAd.BannerLinkDownloadSuccess(www.text, recPackageName);
 		}

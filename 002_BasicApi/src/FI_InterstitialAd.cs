@@ -116,13 +116,13 @@ public class FI_InterstitialAd : MonoBehaviour {
 		string clickCountLink = null;
 		string impressionCountLink = null;
 		k = 0;
-		while(text[k] != '#')
+		while(k < text.Length && text[k] != '#')
 		{
 			impressionCountLink = impressionCountLink + text[k];
 			k++;
 		}
 		k++;
-		while(text[k] != '#')
+		while(k < text.Length && text[k] != '#')
 		{
 			clickCountLink = clickCountLink + text[k];
 			k++;
@@ -164,7 +164,7 @@ public class FI_InterstitialAd : MonoBehaviour {
 		{
 			interstitialDisplayer.SendMessage("DestroyAd");
 		}
-		if(remoteAdControl == 0)
+		if(remoteAdControl == 0 || acceptedInstructionsCount == 0)
 		{
 			return;
 		}
@@ -229,6 +229,7 @@ public class FI_InterstitialAd : MonoBehaviour {
 			if(IsInsideInventory(interstitialPath) && File.Exists(interstitialPath))
 			{
 				interstitial = new Texture2D(320, 50);
+				interstitial.LoadImage(File.ReadAllBytes(interstitialPath));
 				interstitial.anisoLevel = 4;
 				cached = true;
 				isLoaded = true;
@@ -262,6 +263,7 @@ public class FI_InterstitialAd : MonoBehaviour {
 			{
 				Directory.CreateDirectory(interstitialDirectory);
 			}
+			File.WriteAllBytes(interstitialDirectory + interstitialName, bytes);
 			isLoaded = true;
 			Debug.Log("InterstitialLoaded");
 		}

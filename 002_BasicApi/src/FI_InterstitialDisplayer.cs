@@ -71,11 +71,11 @@ public class FI_InterstitialDisplayer : MonoBehaviour
 				cross.guiTexture.pixelInset = new Rect(Screen.width * 0.5f - guiTexture.pixelInset.width / 2.0f + Screen.width * 0.9f - cross.guiTexture.pixelInset.width / 2.0f, Screen.height * 0.5f - guiTexture.pixelInset.height / 2.0f + Screen.width * 0.9f * 0.75f - cross.guiTexture.pixelInset.height / 2.0f, Screen.width * 0.2f, Screen.height * 0.2f);
 			}
 		}
-		if(Input.touchCount > 0)
+		if(displaying && Input.touchCount > 0)
 		{
 			if(Input.GetTouch(0).position.x > cross.guiTexture.pixelInset.x)
 			{
-				if(Input.GetTouch(0).position.y > cross.guiTexture.pixelInset.y * 0.1f)
+				if(Input.GetTouch(0).position.y > cross.guiTexture.pixelInset.y)
 				{
 					if(Input.GetTouch(0).position.x < cross.guiTexture.pixelInset.x + cross.guiTexture.pixelInset.width)
 					{

@@ -18,7 +18,7 @@ public class FI_InterstitialInfoDownloader : MonoBehaviour
 		WWW www = new WWW(downloadPath + "1" + ".jpg");
 		float startTime = Time.time;
 		yield return www;
-		if(Time.time - startTime < 59)
+		if(Time.time - startTime < 59 && string.IsNullOrEmpty(www.error))
 		{
 			Debug.Log("Success in Interstitial Download");
 			FI_InterstitialAd.InterstitialContentDownloadSuccess(www.texture, recPackageName);
@@ -40,7 +40,7 @@ public class FI_InterstitialInfoDownloader : MonoBehaviour
 		WWW www = new WWW(downloadPath);
 		float startTime = Time.time;
 		yield return www;
-		if(Time.time - startTime < 59)
+		if(Time.time - startTime < 59 && string.IsNullOrEmpty(www.error))
 		{
 			FI_InterstitialAd.InterstitialLinksDownloadSuccess(www.text, recPackageName);
 		}

@@ -25,9 +25,9 @@ public class GPGSUser : MonoBehaviour
 	
 	/// <summary>
 	/// Must unsubscribe with the same type check as Start, or Dispatcher keeps a handler pointing
-	/// at a disabled object.
+	/// at a destroyed object. A disabled picture stays subscribed, since Start does not run again.
 	/// </summary>
-	private void OnDisable( )
+	private void OnDestroy( )
 	{
 		
 		if( type == 1 )

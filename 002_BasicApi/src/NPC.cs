@@ -177,7 +177,7 @@ public class NPC : MonoBehaviour {
 			else
 			{
 
-				transform.rotation = new Quaternion(0, 0, 0, 0);
+				transform.rotation = Quaternion.identity;
 				speed = Random.Range(25.0f, 37.5f);
 
 			}
@@ -187,7 +187,7 @@ public class NPC : MonoBehaviour {
 		else
 		{
 
-			transform.rotation = new Quaternion(0, 0, 0, 0);
+			transform.rotation = Quaternion.identity;
 			speed = Random.Range(25.0f, 37.5f);
 
 		}

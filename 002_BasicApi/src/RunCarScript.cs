@@ -180,8 +180,8 @@ public class RunCarScript : MonoBehaviour {
 		torque = normalTorque;
 
 		// Asin of a tilt of ±1 gives ±π/2, so HORI spans about ±2.5; a reading outside [-1,1]
-		// gives NaN.
-		HORI = Mathf.Asin(Input.acceleration.x)*5f/3.14f;
+		// is clamped to it first.
+		HORI = Mathf.Asin(Mathf.Clamp(Input.acceleration.x, -1f, 1f))*5f/3.14f;
 
 
 		EngineRPM = (FrontLeftWheel.rpm + FrontRightWheel.rpm)/2f;
@@ -198,6 +198,7 @@ public class RunCarScript : MonoBehaviour {
 			FrontLeftWheel.brakeTorque = FrontRightWheel.brakeTorque = 0;
 		} else {
 			FrontLeftWheel.motorTorque = FrontRightWheel.motorTorque = 0;
+			FrontLeftWheel.brakeTorque = FrontRightWheel.brakeTorque = 0;
 		}
 
 		//Take inputs from raw accelerometer value and use it to steer the front wheels.
@@ -310,7 +311,7 @@ public class RunCarScript : MonoBehaviour {
 	IEnumerator DelayChase() {
 		Organiser.Instance.UpdateHeatLevel(chaseCount + 1);
 		yield return new WaitForSeconds(1f);
-		isBeingChased = true;
+		isBeingChased = !isDead;
 		yield return new WaitForSeconds((10 + (int)(chaseCount*7.5)));
 		isBeingChased = false;
 		//Heighten wanted level

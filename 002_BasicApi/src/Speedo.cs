@@ -20,6 +20,8 @@ public class Speedo : MonoBehaviour {
 		if (enable){
 			//get middle point of speedo - pivot on which spedo will rotate
 			Vector2 pivot = new Vector2 (dialPos.x + dialTex.width * Screen.width / 854 / 2, dialPos.y + dialTex.height * Screen.height / 480 / 2);
+			//draw dial
+			GUI.DrawTexture(new Rect(dialPos.x, dialPos.y, dialTex.width * Screen.width / 854, dialTex.height * Screen.height / 480), dialTex);
 			//store matrix
 			Matrix4x4 guiBackup = GUI.matrix;
 			//Convert speed to a 0-1 range

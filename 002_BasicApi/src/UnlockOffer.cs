@@ -87,7 +87,7 @@ public class UnlockOffer : MonoBehaviour
 		
 	}
 
-	private void OnDisable()
+	private void OnDestroy()
 	{
 		// During shutdown the dispatcher may already be destroyed, so unsubscribing is skipped to
 		// avoid touching it.

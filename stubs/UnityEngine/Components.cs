@@ -177,5 +177,6 @@ namespace UnityEngine
 		internal byte[] data;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; name = width + "x" + height; }
 		public byte[] EncodeToJPG() { return data ?? new byte[0]; }
+		public bool LoadImage(byte[] bytes) { data = bytes; return true; }
 	}
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
 		class Routine { public MonoBehaviour owner; public IEnumerator body; public float until; public int frame; }
 		static int frameCount;
 
-		// Forgets every object, routine, saved preference and input.
+		// Forgets every object, routine, saved preference, saved file and input.
 		public static void Reset()
 		{
 			foreach (var o in objects)
@@ -33,6 +33,7 @@ namespace UnityEngine
 			objects.Clear(); destroyQueue.Clear(); routines.Clear(); levelToLoad = null;
 			Time.time = 0; Time.timeScale = 1; AudioListener.volume = 1;
 			PlayerPrefs.values.Clear();
+			if (System.IO.Directory.Exists(Application.persistentDataPath)) System.IO.Directory.Delete(Application.persistentDataPath, true);
 			Input.touches = new Touch[0]; Input.acceleration = Vector3.zero; Input.keysDown.Clear();
 		}
 

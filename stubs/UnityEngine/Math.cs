@@ -117,6 +117,7 @@ namespace UnityEngine
 		public static int Min(int a, int b) { return Math.Min(a, b); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Asin(float f) { return (float)Math.Asin(f); }
+		public static float Clamp(float value, float min, float max) { return Math.Clamp(value, min, max); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Math.Clamp(t, 0, 1); }
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
