@@ -41,9 +41,9 @@ public class AdTests
 		Assert.DoesNotContain(package, Banner());
 	}
 
-	static string AdServer(string instructions)
+	static string AdServer(string name, string instructions)
 	{
-		string root = Path.Combine(Path.GetTempPath(), "broken-ad-server", Guid.NewGuid().ToString());
+		string root = Path.Combine(Path.GetTempPath(), "broken-ad-server", name);
 		string publisher = Path.Combine(root, "Adia/Publishers/com.examplestudio.speedstreettokyo");
 		Directory.CreateDirectory(publisher);
 		File.WriteAllText(Path.Combine(publisher, "ServerInstructions.txt"), instructions);
@@ -53,13 +53,13 @@ public class AdTests
 	[Fact]
 	public void BrokenAdFilesAreReportedOrSkippedAndTheMenuGoesOn()
 	{
-		string root = AdServer("1#two#");
+		string root = AdServer("instructions", "1#two#");
 		string output = WithAdHost("127.0.0.1:" + AdNetwork.AdServer.Start(root), () => Run("wait 0.5\nclick CarRight\nclick BuyCar"));
 		Assert.Contains("FormatException", output);
 		Assert.Equal("1000", Text("CashText"));
 
 		// An ad whose images are missing and whose link files hold one link only.
-		root = AdServer("1#1#com.adgame.broken#1#https://play.google.com/store/apps/details?id=com.adgame.broken#");
+		root = AdServer("images", "1#1#com.adgame.broken#1#https://play.google.com/store/apps/details?id=com.adgame.broken#");
 		string inventory = Path.Combine(root, "Adia/Inventory/com.adgame.broken");
 		Directory.CreateDirectory(inventory);
 		File.WriteAllText(Path.Combine(inventory, "BannerLink.txt"), "http://www.adnetwork.example/Adia/Count/impression#");
