@@ -1,6 +1,5 @@
 using UnityEngine;
 
-[System.Serializable]
 public class AutoCar:MonoBehaviour
 {
 	//Car Wheel
@@ -14,9 +13,9 @@ public class AutoCar:MonoBehaviour
 	public int CurrentGear=0;//current gear, 0 is starting gear. if it has a lot of gears, start from a lower gear
 	public Transform respawnPoint;//if car gets stuck over 3 seconds it spawns on the latest waypoint. This waypoint is that
 	public int respawnDestination;
-	public float EngineTorque=(float)600;
-	public float MaxEngineRPM=(float)3000;
-	public float MinEngineRPM=(float)1000;//IF it goes above MaxEngineRPM, it shifts gear up. If it goes below MinEngineRPM, it shifts gear down.
+	public float EngineTorque=600f;
+	public float MaxEngineRPM=3000f;
+	public float MinEngineRPM=1000f;//IF it goes above MaxEngineRPM, it shifts gear up. If it goes below MinEngineRPM, it shifts gear down.
 	private float EngineRPM;
 	public Transform[] waypoints;
 	public Transform waypointParent;
@@ -37,22 +36,11 @@ public class AutoCar:MonoBehaviour
 	public virtual void  Start()
 	{
 		this.stuckSpeed = new float[3];
-		var centerX = this.dummyVector.localPosition.x;
-		var centerOfMassX = this.rigidbody.centerOfMass;
-		centerOfMassX.x = centerX;
-		this.rigidbody.centerOfMass = centerOfMassX;
-		var centerY = this.dummyVector.localPosition.y;
-		var centerOfMassY = this.rigidbody.centerOfMass;
-		centerOfMassY.y = centerY;
-		this.rigidbody.centerOfMass = centerOfMassY;
-		var centerZ = this.dummyVector.localPosition.z;
-		var centerOfMassZ = this.rigidbody.centerOfMass;
-		centerOfMassZ.z = centerZ;
-		this.rigidbody.centerOfMass = centerOfMassZ;
+		this.rigidbody.centerOfMass = this.dummyVector.localPosition;
 		// The int overload of Range excludes the max, so this gives 5 to 12.
-		this.positionError = 9 + UnityEngine.Random.Range(- 4,4);
+		this.positionError = 9 + Random.Range(-4,4);
 		// Int overload again: adds -2 to 1.
-		this.EngineTorque += UnityEngine.Random.Range(- 2,2);
+		this.EngineTorque += Random.Range(-2,2);
 		this.stuckSpeed[0] = this.stuckSpeed[1] = this.stuckSpeed[2] = -1;
 		// Infinite wheel mass holds the car in place; GoCar and EnableAutoRun set it back to 1.
 		this.HoldCar();
@@ -81,7 +69,7 @@ public class AutoCar:MonoBehaviour
 					this.stuckSpeed[2] = this.rigidbody.velocity.magnitude;
 					// The first full window needs a total of at least 10, e.g. samples 4, 3, 2
 					// give 9, and the car respawns.
-					if(! (  this.stuckSpeed[0] + this.stuckSpeed[1] + this.stuckSpeed[2]>=  10))
+					if(this.stuckSpeed[0] + this.stuckSpeed[1] + this.stuckSpeed[2] < 10)
 					{
 						this.RespawnNow();
 					}
@@ -93,7 +81,7 @@ public class AutoCar:MonoBehaviour
 					this.stuckSpeed[2] = this.stuckSpeed[1];
 					this.stuckSpeed[1] = this.stuckSpeed[0];
 					this.stuckSpeed[0] = this.rigidbody.velocity.magnitude;
-					if(! (  this.stuckSpeed[0] + this.stuckSpeed[1] + this.stuckSpeed[2]>=  3))
+					if(this.stuckSpeed[0] + this.stuckSpeed[1] + this.stuckSpeed[2] < 3)
 					{
 						this.RespawnNow();
 					}
@@ -123,11 +111,11 @@ public class AutoCar:MonoBehaviour
 			}
 			else
 			{
-				this.FrontLeftWheel.brakeTorque = (float)700;
-				this.FrontRightWheel.brakeTorque = (float)700;
+				this.FrontLeftWheel.brakeTorque = 700f;
+				this.FrontRightWheel.brakeTorque = 700f;
 			}
-			this.FrontLeftWheel.steerAngle = this.steerConst * (float)(this.inputSteer);
-			this.FrontRightWheel.steerAngle = this.steerConst * (float)(this.inputSteer);
+			this.FrontLeftWheel.steerAngle = this.steerConst * this.inputSteer;
+			this.FrontRightWheel.steerAngle = this.steerConst * this.inputSteer;
 		}
 	}
 
@@ -135,13 +123,12 @@ public class AutoCar:MonoBehaviour
 	{
 		// Picks the first gear, lowest index first, whose ratio keeps the left wheel below
 		// MaxEngineRPM. If none does, the gear stays as it is.
-		if(! (  this.EngineRPM<  this.MaxEngineRPM))
+		if(this.EngineRPM >= this.MaxEngineRPM)
 		{
 			var upGear = this.CurrentGear;
-			int gearCount = this.GearRatio.Length;
-			for(var i = (int)0; i < gearCount; i++)
+			for(int i = 0; i < this.GearRatio.Length; i++)
 			{
-				if(! (  this.FrontLeftWheel.rpm * this.GearRatio[i]>=  this.MaxEngineRPM))
+				if(this.FrontLeftWheel.rpm * this.GearRatio[i] < this.MaxEngineRPM)
 				{
 					upGear = i;
 					break;
@@ -151,13 +138,12 @@ public class AutoCar:MonoBehaviour
 		}
 		// Searches from the top gear for the highest ratio that keeps the left wheel above
 		// MinEngineRPM.
-		if(! (  this.EngineRPM>  this.MinEngineRPM))
+		if(this.EngineRPM <= this.MinEngineRPM)
 		{
 			var downGear = this.CurrentGear;
-			var lastGear = this.GearRatio.Length - 1;
-			for(var j = lastGear; j >= 0; j--)
+			for(int j = this.GearRatio.Length - 1; j >= 0; j--)
 			{
-				if(! (  this.FrontLeftWheel.rpm * this.GearRatio[j]<=  this.MinEngineRPM))
+				if(this.FrontLeftWheel.rpm * this.GearRatio[j] > this.MinEngineRPM)
 				{
 					downGear = j;
 					break;
@@ -175,9 +161,9 @@ public class AutoCar:MonoBehaviour
 		// Sideways offset over distance, always in -1..1; steerConst scales it into a wheel angle.
 		this.inputSteer = relativeWaypointPosition.x / relativeWaypointPosition.magnitude;
 		// Drive only when nearly facing the point; sharper turns coast with zero torque.
-		if(UnityEngine.Mathf.Abs(this.inputSteer)<  0.3f)
+		if(Mathf.Abs(this.inputSteer) < 0.3f)
 		{
-			this.inputTorque = relativeWaypointPosition.z / relativeWaypointPosition.magnitude - UnityEngine.Mathf.Abs(this.inputSteer);
+			this.inputTorque = relativeWaypointPosition.z / relativeWaypointPosition.magnitude - Mathf.Abs(this.inputSteer);
 		}
 		else
 		{
@@ -185,7 +171,7 @@ public class AutoCar:MonoBehaviour
 		}
 		// Advance only when within positionError and almost level with the point along the car's
 		// forward axis, then wrap to 0 after the last waypoint.
-		if(relativeWaypointPosition.magnitude<  this.positionError && UnityEngine.Mathf.Abs(relativeWaypointPosition.z)<  2)
+		if(relativeWaypointPosition.magnitude < this.positionError && Mathf.Abs(relativeWaypointPosition.z) < 2)
 		{
 			this.currentWaypoint++;
 			if(this.currentWaypoint >= this.waypoints.Length)
@@ -195,11 +181,11 @@ public class AutoCar:MonoBehaviour
 		}
 		if(this.gameObject.rigidbody.velocity.magnitude <= 70)
 		{
-			this.gameObject.rigidbody.drag = (float)0.3;
+			this.gameObject.rigidbody.drag = 0.3f;
 		}
 		else
 		{
-			this.gameObject.rigidbody.drag = (float)0.8;
+			this.gameObject.rigidbody.drag = 0.8f;
 		}
 	}
 
@@ -213,22 +199,19 @@ public class AutoCar:MonoBehaviour
 		this.enable = true;
 		// Child order under the parent defines the driving order of the route.
 		this.waypoints = new Transform[this.waypointParent.childCount];
-		var childCount = this.waypointParent.childCount;
-		for(var i = (int)0; i < childCount; i++)
+		for(int i = 0; i < this.waypointParent.childCount; i++)
 		{
 			this.waypoints[i] = this.waypointParent.GetChild(i).transform;
 		}
-		this.FrontLeftWheel.mass = this.FrontRightWheel.mass = (float)1;
+		this.FrontLeftWheel.mass = this.FrontRightWheel.mass = 1;
 	}
 
 	public virtual void  EnableAutoRun(Transform recWaypoints)
 	{
 		this.enable = true;
 		this.waypoints = new Transform[recWaypoints.childCount];
-		this.FrontLeftWheel.mass = this.FrontRightWheel.mass = (float)1;
-		var i = (int)0;
-		var childCount = recWaypoints.childCount;
-		for(; i < childCount; i++)
+		this.FrontLeftWheel.mass = this.FrontRightWheel.mass = 1;
+		for(int i = 0; i < recWaypoints.childCount; i++)
 		{
 			this.waypoints[i] = recWaypoints.GetChild(i).transform;
 		}
@@ -236,7 +219,7 @@ public class AutoCar:MonoBehaviour
 
 	public virtual void  HoldCar()
 	{
-		this.FrontLeftWheel.mass = this.FrontRightWheel.mass = System.Single.PositiveInfinity;
+		this.FrontLeftWheel.mass = this.FrontRightWheel.mass = Mathf.Infinity;
 	}
 
 	public virtual void  RespawnUpdate(Transform recRespawnPoint, int recRespawnDestination)
@@ -249,9 +232,9 @@ public class AutoCar:MonoBehaviour
 	{
 		if(! this.isPlayer)
 		{
-			this.rigidbody.velocity = new Vector3((float)0, (float)0, (float)0);
+			this.rigidbody.velocity = Vector3.zero;
 			// Adds a random lift of 0 to 3 whole units above the respawn point.
-			this.transform.position = new Vector3(this.respawnPoint.position.x, this.respawnPoint.position.y + UnityEngine.Random.Range(0,4), this.respawnPoint.position.z);
+			this.transform.position = new Vector3(this.respawnPoint.position.x, this.respawnPoint.position.y + Random.Range(0,4), this.respawnPoint.position.z);
 			this.transform.rotation = this.respawnPoint.rotation;
 			// Resumes at the waypoint index given to RespawnUpdate, not at the one it was heading
 			// to.
@@ -262,6 +245,6 @@ public class AutoCar:MonoBehaviour
 	public virtual void  Main()
 	{
 		// Samples every 1.5 s after a 6 s grace period, so three samples cover the last 4.5 s.
-		this.InvokeRepeating("StuckCheck",(float)6,1.5f);
+		this.InvokeRepeating("StuckCheck",6f,1.5f);
 	}
 }
