@@ -235,7 +235,6 @@ public class FI_BannerAd : MonoBehaviour
 		public void SaveBanner(Texture2D img, int j)
 		{
 			cached[j - 1] = true;
-			banners[j - 1] = new Texture2D(320, 50);
 			banners[j - 1] = img;
 			banners[j - 1].anisoLevel = 4;
 			if(cached[0] && cached[1] && cached[2])

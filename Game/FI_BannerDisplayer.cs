@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 public class FI_BannerDisplayer : MonoBehaviour
 {
@@ -146,5 +145,4 @@ public class FI_BannerDisplayer : MonoBehaviour
 		WWW www = new WWW(_clickCountLink);
 		Application.OpenURL(_downloadLink);
 	}
-	static Dictionary<string, int> dg;
 }

@@ -112,10 +112,9 @@ public class FI_InterstitialAd : MonoBehaviour {
 	}
 	public static void InterstitialLinksDownloadSuccess(string text, string packageName)
 	{
-		int k = -1;
 		string clickCountLink = null;
 		string impressionCountLink = null;
-		k = 0;
+		int k = 0;
 		while(k < text.Length && text[k] != '#')
 		{
 			impressionCountLink = impressionCountLink + text[k];
@@ -246,7 +245,6 @@ public class FI_InterstitialAd : MonoBehaviour {
 		public void SaveInterstitial(Texture2D img)
 		{
 			cached = true;
-			interstitial = new Texture2D(320, 50);
 			interstitial = img;
 			interstitial.anisoLevel = 4;
 			CacheImageToDrive(img, "/Inventory/" + packageName + "/Interstitials/", "1" + ".jpg");

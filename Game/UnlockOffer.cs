@@ -141,7 +141,7 @@ public class UnlockOffer : MonoBehaviour
 		private void FireImpactHasFailed()
 		{
 		// When loading fails the whole tile object is removed, not just hidden.
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 		}
 		private IEnumerator OnMouseUp()
 		{

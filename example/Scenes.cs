@@ -1,4 +1,4 @@
-// The scenes the host builds: the objects each scene's jobs need, with blank textures for the art.
+// The scenes the host builds: the objects each scene needs, with blank textures for the art.
 using System;
 using System.Linq;
 using UnityEngine;
